@@ -118,11 +118,11 @@ namespace TaldeLio.Core.Services
 
 		public async Task<int> UpdateBarcodeAsync(Barcode item)
 		{
-			// A zero count marks the row for removal, but the following Update sets its state back
-			// to modified, so the row is kept.
+			// A zero count removes the row.
 			if (item.Count == 0)
 			{
 				_db.Remove(item);
+				return await _db.SaveChangesAsync();
 			}
 			_db.Barcodes.Update(item);
 			return await _db.SaveChangesAsync();
@@ -149,7 +149,7 @@ namespace TaldeLio.Core.Services
 			foreach(var codeId in items.Select(x => x.CodeId))
 			{
 				var commandText = "DELETE FROM \"Barcodes\" WHERE CodeId = {0}";
-				await _db.Database.ExecuteSqlCommandAsync(commandText, codeId);
+				await _db.Database.ExecuteSqlRawAsync(commandText, codeId);
 			}
 			return await _db.SaveChangesAsync();
 		}
@@ -203,7 +203,7 @@ namespace TaldeLio.Core.Services
 			{
 				return true;
 			}
-			await _db.Database.ExecuteSqlCommandAsync("DELETE FROM \"BarcodeList\"");
+			await _db.Database.ExecuteSqlRawAsync("DELETE FROM \"BarcodeList\"");
 			await _db.AddRangeAsync(templates);
 			return await _db.SaveChangesAsync() > 0;
 		}
@@ -242,7 +242,7 @@ namespace TaldeLio.Core.Services
 				{
 					return true;
 				}
-				await _db.Database.ExecuteSqlCommandAsync("DELETE FROM \"Partners\"");
+				await _db.Database.ExecuteSqlRawAsync("DELETE FROM \"Partners\"");
 				await _db.AddRangeAsync(templates);
 				return await _db.SaveChangesAsync() > 0;
 			}

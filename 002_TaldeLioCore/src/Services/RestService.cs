@@ -63,6 +63,18 @@ namespace TaldeLio.Core.Services
             return JsonConvert.DeserializeObject<bool>(result);
         }
 
+        public async Task<bool> RegisterAsync(string name, string email, string password)
+        {
+            string result = await Get("Register/" + name + "/" + email + "/" + password);
+            return JsonConvert.DeserializeObject<bool>(result);
+        }
+
+        public async Task<bool> VerifyAsync(Guid key)
+        {
+            string result = await Get("VerifyKey/" + key);
+            return JsonConvert.DeserializeObject<bool>(result);
+        }
+
         public async Task<Guid?> GetKeyAsync(string email, string password)
         {
             string result = await Get("GetKey/" + email + "/" + password);
@@ -115,7 +127,7 @@ namespace TaldeLio.Core.Services
 
         public async Task<bool> CheckPartnerTemplatesAsync()
         {
-            DateTime latestPartnerTemplateInPhoneDate = await _dbService.LatestBarcodeTemplateAsync();
+            DateTime latestPartnerTemplateInPhoneDate = await _dbService.LatestPartnerTemplateAsync();
             string responseString = await Get("GetLatestPartnerTemplateDate/" + _key);
             DateTime latestPartnerTemplateInWebApi = JsonConvert.DeserializeObject<DateTime>(responseString);
             return latestPartnerTemplateInPhoneDate > latestPartnerTemplateInWebApi;
