@@ -58,12 +58,11 @@ namespace TaldeLio.Android
             // it.
             _source.AddRange(JsonConvert.DeserializeObject<List<BarcodeArray>>(Intent.GetStringExtra("Array") ?? string.Empty));
 
-            // StartUpThings is async void and is not awaited, so FindViews and SetEvents run
-            // before the key is read. Its use of the buttons only happens after the database call
-            // resumes.
-            StartUpThings();
+            // StartUpThings is async void and is not awaited. It runs after FindViews and
+            // SetEvents, because the database call can finish at once and then uses the buttons.
             FindViews();
             SetEvents();
+            StartUpThings();
 
             // The adapter is rebuilt here from the passed lists; OnResume then replaces it with a
             // fresh read from the database.

@@ -84,8 +84,17 @@ namespace TaldeLio.Android {
             // aapt resource value: 0x7f070022
             public const int addButton = 2131165218;
             
+            // aapt resource value: 0x7f070033
+            public const int barcode = 2131165235;
+            
+            // aapt resource value: 0x7f07003f
+            public const int barcodeArrayList = 2131165247;
+            
             // aapt resource value: 0x7f070023
             public const int barcodeArrayListView = 2131165219;
+            
+            // aapt resource value: 0x7f07003d
+            public const int barcodeButton = 2131165245;
             
             // aapt resource value: 0x7f070014
             public const int barcodeCodeEditText = 2131165204;
@@ -104,6 +113,9 @@ namespace TaldeLio.Android {
             
             // aapt resource value: 0x7f07000b
             public const int barcodesListView = 2131165195;
+            
+            // aapt resource value: 0x7f070034
+            public const int codeList = 2131165236;
             
             // aapt resource value: 0x7f070011
             public const int confirmLinearLayout = 2131165201;
@@ -129,6 +141,9 @@ namespace TaldeLio.Android {
             // aapt resource value: 0x7f070019
             public const int dialogTitleTextView = 2131165209;
             
+            // aapt resource value: 0x7f070042
+            public const int emailBox = 2131165250;
+            
             // aapt resource value: 0x7f07001d
             public const int emailEditText = 2131165213;
             
@@ -144,6 +159,9 @@ namespace TaldeLio.Android {
             // aapt resource value: 0x7f07000f
             public const int exportSingleBarcodeArrayButton = 2131165199;
             
+            // aapt resource value: 0x7f070039
+            public const int exportSingleButton = 2131165241;
+            
             // aapt resource value: 0x7f070024
             public const int innerRelativeLayout = 2131165220;
             
@@ -153,6 +171,9 @@ namespace TaldeLio.Android {
             // aapt resource value: 0x7f07001f
             public const int loginButton = 2131165215;
             
+            // aapt resource value: 0x7f070041
+            public const int loginFailed = 2131165249;
+            
             // aapt resource value: 0x7f070020
             public const int loginFailedTextView = 2131165216;
             
@@ -161,6 +182,9 @@ namespace TaldeLio.Android {
             
             // aapt resource value: 0x7f07002b
             public const int logoffButton = 2131165227;
+            
+            // aapt resource value: 0x7f07003b
+            public const int logoutButton = 2131165243;
             
             // aapt resource value: 0x7f07002c
             public const int mainCodeEditText = 2131165228;
@@ -174,6 +198,12 @@ namespace TaldeLio.Android {
             // aapt resource value: 0x7f070018
             public const int mainRelativeLayout2 = 2131165208;
             
+            // aapt resource value: 0x7f070036
+            public const int manuallyBox = 2131165238;
+            
+            // aapt resource value: 0x7f070035
+            public const int manuallyButton = 2131165237;
+            
             // aapt resource value: 0x7f070008
             public const int manuallyLinearLayout = 2131165192;
             
@@ -182,6 +212,12 @@ namespace TaldeLio.Android {
             
             // aapt resource value: 0x7f070000
             public const int nameTextView = 2131165184;
+            
+            // aapt resource value: 0x7f07003c
+            public const int partnerButton = 2131165244;
+            
+            // aapt resource value: 0x7f070040
+            public const int partnerCode = 2131165248;
             
             // aapt resource value: 0x7f070031
             public const int partnerCodeEditText = 2131165233;
@@ -195,17 +231,29 @@ namespace TaldeLio.Android {
             // aapt resource value: 0x7f07002d
             public const int partnerNameTextView = 2131165229;
             
+            // aapt resource value: 0x7f070043
+            public const int passBox = 2131165251;
+            
             // aapt resource value: 0x7f07001e
             public const int passwordEditText = 2131165214;
             
             // aapt resource value: 0x7f070005
             public const int plusBarcodeButton = 2131165189;
             
+            // aapt resource value: 0x7f07003e
+            public const int plusButton = 2131165246;
+            
             // aapt resource value: 0x7f07000a
             public const int putManuallyButton = 2131165194;
             
             // aapt resource value: 0x7f070013
             public const int putManuallyQuantityButton = 2131165203;
+            
+            // aapt resource value: 0x7f070038
+            public const int quantity = 2131165240;
+            
+            // aapt resource value: 0x7f070037
+            public const int quantityConfirm = 2131165239;
             
             // aapt resource value: 0x7f070028
             public const int refreshBarcodeButton = 2131165224;
@@ -219,8 +267,14 @@ namespace TaldeLio.Android {
             // aapt resource value: 0x7f070026
             public const int refreshTextView = 2131165222;
             
+            // aapt resource value: 0x7f070032
+            public const int root = 2131165234;
+            
             // aapt resource value: 0x7f07000e
             public const int saveSingleBarcodeArrayButton = 2131165198;
+            
+            // aapt resource value: 0x7f07003a
+            public const int saveSingleButton = 2131165242;
             
             // aapt resource value: 0x7f070001
             public const int secondaryTextView = 2131165185;
@@ -241,6 +295,12 @@ namespace TaldeLio.Android {
         
         public class Layout {
             
+            // aapt resource value: 0x7f030009
+            public const int Barcode = 2130903049;
+            
+            // aapt resource value: 0x7f03000a
+            public const int BarcodeArrayList = 2130903050;
+            
             // aapt resource value: 0x7f030000
             public const int BarcodeArrayView = 2130903040;
             
@@ -255,6 +315,9 @@ namespace TaldeLio.Android {
             
             // aapt resource value: 0x7f030004
             public const int LoadingDialogView = 2130903044;
+            
+            // aapt resource value: 0x7f03000b
+            public const int Login = 2130903051;
             
             // aapt resource value: 0x7f030005
             public const int LoginView = 2130903045;
@@ -302,6 +365,9 @@ namespace TaldeLio.Android {
             // aapt resource value: 0x7f05000f
             public const int exportSuccess = 2131034127;
             
+            // aapt resource value: 0x7f05001d
+            public const int loggingIn = 2131034141;
+            
             // aapt resource value: 0x7f050006
             public const int login = 2131034118;
             
@@ -319,6 +385,18 @@ namespace TaldeLio.Android {
             
             // aapt resource value: 0x7f050013
             public const int noAssignedPartner = 2131034131;
+            
+            // aapt resource value: 0x7f050021
+            public const int partnerCheck = 2131034145;
+            
+            // aapt resource value: 0x7f050020
+            public const int partnerError = 2131034144;
+            
+            // aapt resource value: 0x7f05001f
+            public const int postFailed = 2131034143;
+            
+            // aapt resource value: 0x7f05001e
+            public const int postSuccessful = 2131034142;
             
             // aapt resource value: 0x7f050014
             public const int putManually = 2131034132;
@@ -352,6 +430,18 @@ namespace TaldeLio.Android {
             
             // aapt resource value: 0x7f05001a
             public const int saveSingleBarcodeArray = 2131034138;
+            
+            // aapt resource value: 0x7f05001b
+            public const int sending = 2131034139;
+            
+            // aapt resource value: 0x7f05001c
+            public const int sendingText = 2131034140;
+            
+            // aapt resource value: 0x7f050023
+            public const int updatedFailed = 2131034147;
+            
+            // aapt resource value: 0x7f050022
+            public const int updatedSuccessfully = 2131034146;
             
             // aapt resource value: 0x7f05000c
             public const int waitPlease = 2131034124;

@@ -63,6 +63,12 @@ namespace TaldeLio.Android
                 intent.PutExtra("Array", json);
                 StartActivity(intent);
             }
+
+            try
+            {
+                await CheckForUpdate();
+            }
+            catch (Exception) { }
         }
 
         /// <summary>
