@@ -223,11 +223,19 @@ namespace Android.Host
             {
                 switch (words[0])
                 {
-                    case "type" when Find(words[1]) is TextView text && Usable(text):
-                        text.Text = words.Length > 2 ? words[2] : "";
+                    case "type":
+                        var field = (TextView)Find(words[1]);
+                        if (Usable(field))
+                        {
+                            field.Text = words.Length > 2 ? words[2] : "";
+                        }
                         break;
-                    case "tap" when Usable(Find(words[1])):
-                        Find(words[1]).PerformClick();
+                    case "tap":
+                        var target = Find(words[1]);
+                        if (Usable(target))
+                        {
+                            target.PerformClick();
+                        }
                         break;
                     case "item":
                         ((ListView)Find(words[1])).PerformItemClick(null, int.Parse(words[2]), int.Parse(words[2]));
@@ -243,9 +251,6 @@ namespace Android.Host
                         break;
                     case "back":
                         Top.OnBackPressed();
-                        break;
-                    case "type":
-                    case "tap":
                         break;
                     default:
                         Print("commands: type <viewId> <text> | tap <viewId> | item <listViewId> <position> | rowtap <listViewId> <position> <viewId> | back | quit");
