@@ -97,6 +97,9 @@ namespace TaldeLio.Tests
             Assert.Equal(("0001", 1, null, null), (lists[0].Id, lists[0].Count, lists[0].PartnerId, lists[0].PartnerName));
             Assert.EndsWith(". zoznam", lists[0].Name);
             Assert.Equal(("0002P1", "Acme", 2, "P1", "Acme"), (lists[1].Id, lists[1].Name, lists[1].Count, lists[1].PartnerId, lists[1].PartnerName));
+
+            Assert.Equal(3, await _db.DeleteDatabaseAsync());
+            Assert.Empty(await _db.GetBarcodeArraysAsync());
         }
 
         [Fact]
@@ -105,12 +108,19 @@ namespace TaldeLio.Tests
             Assert.Equal(DateTime.MinValue, await _db.LatestBarcodeTemplateAsync());
             await _db.UpdateBarcodeTemplateAsync(new List<BarcodeList> { Item("1", null, "A", 1), Item("2", null, "B", 1) });
             await _db.UpdateBarcodeTemplateAsync(new List<BarcodeList> { Item("3", null, "C", 1) });
-            await _db.AppendBarcodeTemplateAsync(new List<BarcodeList> { Item("4", null, "D", 1) });
+            var appended = Item("4", null, "D", 1);
+            appended.Added = DateTime.Now.AddDays(1);
+            await _db.AppendBarcodeTemplateAsync(new List<BarcodeList> { appended });
 
             Assert.Null(await _db.GetItemNameAndPriceAsync("1"));
             Assert.Equal("C", (await _db.GetItemNameAndPriceAsync("3")).Name);
             Assert.Equal("D", (await _db.GetItemNameAndPriceAsync("4")).Name);
-            Assert.NotEqual(DateTime.MinValue, await _db.LatestBarcodeTemplateAsync());
+            Assert.Equal(appended.Added, await _db.LatestBarcodeTemplateAsync());
+
+            var partner = new Partner { Name = "Bistro", Code = "P2", Added = DateTime.Now.AddDays(1) };
+            await _db.UpdatePartnerTemplateAsync(new List<Partner> { new Partner { Name = "Acme", Code = "P1", Added = DateTime.Now } });
+            await _db.AppendPartnerTemplateAsync(new List<Partner> { partner });
+            Assert.Equal(partner.Added, await _db.LatestPartnerTemplateAsync());
         }
 
         [Fact]

@@ -24,10 +24,10 @@ namespace TaldeLio.Tests
         public async Task KeyIsGivenForRightCredentialsOnly()
         {
             var rest = new RestService(null, new DbService(_path));
-            Assert.Equal(Api.Key, await rest.GetKeyAsync("test@firma.sk", "heslo"));
-            Assert.Equal(Api.Key, rest.ReturnApiKey());
             Assert.Null(await rest.GetKeyAsync("test@firma.sk", "zle"));
             Assert.Equal(Guid.Empty, rest.ReturnApiKey());
+            Assert.Equal(Api.Key, await rest.GetKeyAsync("test@firma.sk", "heslo"));
+            Assert.Equal(Api.Key, rest.ReturnApiKey());
         }
 
         [Fact]
@@ -36,10 +36,11 @@ namespace TaldeLio.Tests
             var rest = new RestService(null, new DbService(_path));
             var email = Guid.NewGuid() + "@firma.sk";
 
-            Assert.True(await rest.RegisterAsync("Nový", email, "tajne"));
-            var key = await rest.GetKeyAsync(email, "tajne");
+            Assert.True(await rest.RegisterAsync("Nový", email, "tajne?1"));
+            var key = await rest.GetKeyAsync(email, "tajne?1");
             Assert.NotNull(key);
-            Assert.True(await rest.VerifyAsync(email, "tajne"));
+            Assert.True(await rest.VerifyAsync(email, "tajne?1"));
+            Assert.False(await rest.VerifyAsync(email, "tajne?2"));
             Assert.True(await rest.VerifyAsync(key.Value));
 
             Assert.False(await rest.RegisterAsync("Iný", email, "ine"));

@@ -156,7 +156,7 @@ namespace TaldeLio.Core.Services
 		
 		public async Task<int> DeleteDatabaseAsync()
 		{
-			var barcodes = await GetBarcodesAsync();
+			var barcodes = await _db.Barcodes.Where(b => b.ApiKeyId.Equals(_api)).ToListAsync();
 			_db.Barcodes.RemoveRange(barcodes);
 			return await _db.SaveChangesAsync();
 		}
@@ -174,6 +174,7 @@ namespace TaldeLio.Core.Services
 		{
 			var item = await _db.BarcodeList
 				.Where(b => b.ApiKeyId.Equals(_api))
+				.OrderByDescending(b => b.Added)
 				.FirstOrDefaultAsync();
 			if (item == null)
 			{
@@ -215,6 +216,7 @@ namespace TaldeLio.Core.Services
 			{
 				var item = await _db.Partners
 					.Where(b => b.ApiKeyId.Equals(_api))
+					.OrderByDescending(b => b.Added)
 					.FirstOrDefaultAsync();
 				if (item == null)
 				{

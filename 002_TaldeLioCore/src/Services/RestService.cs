@@ -59,13 +59,13 @@ namespace TaldeLio.Core.Services
 
         public async Task<bool> VerifyAsync(string email, string password)
         {
-            string result = await Get("VerifyKey/" + email + "/" + password);
+            string result = await Get("VerifyKey/" + Uri.EscapeDataString(email) + "/" + Uri.EscapeDataString(password));
             return JsonConvert.DeserializeObject<bool>(result);
         }
 
         public async Task<bool> RegisterAsync(string name, string email, string password)
         {
-            string result = await Get("Register/" + name + "/" + email + "/" + password);
+            string result = await Get("Register/" + Uri.EscapeDataString(name) + "/" + Uri.EscapeDataString(email) + "/" + Uri.EscapeDataString(password));
             return JsonConvert.DeserializeObject<bool>(result);
         }
 
@@ -77,9 +77,10 @@ namespace TaldeLio.Core.Services
 
         public async Task<Guid?> GetKeyAsync(string email, string password)
         {
-            string result = await Get("GetKey/" + email + "/" + password);
-            if (Guid.TryParse(result, out _key))
+            string result = await Get("GetKey/" + Uri.EscapeDataString(email) + "/" + Uri.EscapeDataString(password));
+            if (Guid.TryParse(result, out Guid key))
             {
+                _key = key;
                 return _key;
             }
             return null;
@@ -111,7 +112,7 @@ namespace TaldeLio.Core.Services
             barcode.ForEach(p => { p.Added = DateTime.Now; p.ApiKeyId = _key; });
             await _dbService.UpdateBarcodeTemplateAsync(barcode);
             currentCount += barcode.Count;
-            while(currentCount < templatesCount)
+            while(currentCount < templatesCount && barcode.Count > 0)
             {
                 responseString = await Get("GetBarcodesWithOffset/" + _key + "/" + size + "/" + offset++);
                 barcode = JsonConvert.DeserializeObject<List<BarcodeList>>(responseString, jsonSettings);
@@ -150,7 +151,7 @@ namespace TaldeLio.Core.Services
             partner.ForEach(p => { p.Added = DateTime.Now; p.ApiKeyId=_key; p.Id = 0; });
             await _dbService.UpdatePartnerTemplateAsync(partner);
             currentCount += partner.Count;
-            while (currentCount < templatesCount)
+            while (currentCount < templatesCount && partner.Count > 0)
             {
                 responseString = await Get("GetPartnersWithOffset/" + _key + "/" + size + "/" + offset++);
                 partner = JsonConvert.DeserializeObject<List<Partner>>(responseString, jsonSettings);
