@@ -231,9 +231,10 @@ namespace TaldeLio.Android
         {
             if (_selectedBarcode == null) return;
 
-            // A blank quantity is passed as -1. Non-numeric or overflowing text makes int.Parse
-            // throw, and in an async void handler nothing catches that exception.
-            var count = _quantityInput.Text.Trim() == "" ? -1 : int.Parse(_quantityInput.Text);
+            // A blank quantity is passed as -1. Text that is no number or too large leaves the
+            // selection and input as they are, so the user can correct it.
+            var count = -1;
+            if (_quantityInput.Text.Trim() != "" && !int.TryParse(_quantityInput.Text, out count)) return;
 
             var result = await _dbService.SetQuantityAsync(count, _selectedBarcode.Code, _listId);
 
@@ -309,6 +310,8 @@ namespace TaldeLio.Android
             }
             catch (Exception)
             {
+                Toast.MakeText(this, "Pri procese nastala chyba!", ToastLength.Short).Show();
+                _barcode.Text = "";
             }
             finally
             {
@@ -340,9 +343,13 @@ namespace TaldeLio.Android
 
         private async Task RefreshList()
         {
+            // The rows are read before the list is emptied, so refreshes that overlap never
+            // leave it empty or fill it twice.
+            var barcodes = await _dbService.GetBarcodesAsync(_listId);
+
             _source.Clear();
 
-            _source.AddRange(await _dbService.GetBarcodesAsync(_listId));
+            _source.AddRange(barcodes);
 
             // Assigning the same adapter again makes the ListView redraw from the refilled
             // _source.

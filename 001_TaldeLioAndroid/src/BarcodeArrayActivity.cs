@@ -243,9 +243,13 @@ namespace TaldeLio.Android
         /// </summary>
         private async Task RefreshList()
         {
+            // The lists are read before _source is emptied, so refreshes that overlap never leave
+            // it empty or fill it twice.
+            var arrays = await _dbService.GetBarcodeArraysAsync();
+
             _source.Clear();
 
-            _source.AddRange(await _dbService.GetBarcodeArraysAsync());
+            _source.AddRange(arrays);
 
             var barcodeViewModel = new BarcodeArrayViewModel(_source);
 

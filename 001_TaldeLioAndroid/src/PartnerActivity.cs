@@ -35,8 +35,8 @@ namespace TaldeLio.Android
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.PatnerView);
-            // Taken from the intent as given; a partner code is appended to it later, so it is
-            // built up rather than replaced.
+            // Taken from the intent as given; a chosen partner's code is later appended to the
+            // intent's value.
             _listId = Intent.GetStringExtra("listId");
 
             FindViews();
@@ -75,9 +75,8 @@ namespace TaldeLio.Android
         private void OnItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
             Partner partner = _source[e.Position];
-            // The partner code is appended to the incoming list id. Running this twice would
-            // append two codes.
-            _listId += partner.Code;
+            // The partner code is appended to the incoming list id.
+            _listId = Intent.GetStringExtra("listId") + partner.Code;
             _name = partner.Name;
             ChangePages();
         }
@@ -137,16 +136,16 @@ namespace TaldeLio.Android
         /// </summary>
         private async Task RefreshList()
         {
-            _source.Clear();
             List<Partner> list = await _dbService.GetPartnersAsync();
+            _source.Clear();
             _source.AddRange(list);
             var adapter = new PartnerArrayAdapter(this, _source);
             _list.Adapter = adapter;
         }
 
         /// <summary>
-        /// Returns false when the code matches no partner. On a match it sets the name and appends
-        /// the id to _listId as side effects.
+        /// Returns false when the code matches no partner. On a match it sets the name, and _listId
+        /// to the intent's list id with the partner id appended, as side effects.
         /// </summary>
         private async Task<bool> CheckPartnerAsync(string result)
         {
@@ -157,7 +156,7 @@ namespace TaldeLio.Android
             }
 
             _name = await _dbService.GetPartnerNameAsync(result);
-            _listId += listId;
+            _listId = Intent.GetStringExtra("listId") + listId;
             return true;
         }
     }

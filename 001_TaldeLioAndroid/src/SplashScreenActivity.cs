@@ -98,7 +98,7 @@ namespace TaldeLio.Android
                 var connection = url.OpenConnection();
                 connection.Connect();
 
-                var input = new Java.IO.BufferedInputStream(url.OpenStream());
+                var input = new Java.IO.BufferedInputStream(connection.InputStream);
 
                 Java.IO.OutputStream output = new FileOutputStream(path);
 
@@ -115,7 +115,10 @@ namespace TaldeLio.Android
                 output.Close();
                 input.Close();
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                return;
+            }
 
             var i = new Intent();
             i.SetAction("android.intent.action.VIEW");

@@ -64,13 +64,28 @@ namespace Java.Net
             _spec = spec;
         }
 
-        public URLConnection OpenConnection() => new URLConnection();
-
-        public Stream OpenStream() => new HttpClient().GetStreamAsync(_spec).Result;
+        public URLConnection OpenConnection() => new URLConnection(_spec);
     }
 
     public class URLConnection
     {
-        public void Connect() { }
+        private readonly string _spec;
+        private HttpResponseMessage _response;
+
+        public URLConnection(string spec)
+        {
+            _spec = spec;
+        }
+
+        public void Connect() => _response ??= new HttpClient().GetAsync(_spec, HttpCompletionOption.ResponseHeadersRead).Result;
+
+        public Stream InputStream
+        {
+            get
+            {
+                Connect();
+                return _response.EnsureSuccessStatusCode().Content.ReadAsStream();
+            }
+        }
     }
 }

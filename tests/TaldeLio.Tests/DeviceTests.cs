@@ -212,6 +212,10 @@ namespace TaldeLio.Tests
             Assert.Contains("quantity EditText \"\" disabled", Do("type quantity 4"));
             Assert.Contains("quantity EditText \"2\"", Do("item codeList 0"));
             Assert.Contains("barcodeCountTextView=\"4\"", Do("type quantity 4", "tap quantityConfirm"));
+            var tooLarge = Do("item codeList 0", "type quantity 99999999999", "tap quantityConfirm");
+            Assert.DoesNotContain("crash:", tooLarge);
+            Assert.Contains("quantity EditText \"99999999999\"", tooLarge);
+            Assert.Equal("C1x4", Codes("0003P1"));
             Assert.Contains("codeList ListView 0 rows", Do("item codeList 0", "type quantity 0", "tap quantityConfirm"));
             Assert.Equal("", Codes("0003P1"));
         }
