@@ -13,7 +13,7 @@ namespace TaldeLio.Core.Services
 		#region fields & props
 
 		private readonly BarcodeDbContext _db;
-		private Guid? _api;
+		private Guid? _apiKeyId;
 
 		#endregion
 		
@@ -25,10 +25,10 @@ namespace TaldeLio.Core.Services
 		{
 			_db = new BarcodeDbContext(path);
 			_db.Database.Migrate();
-			// With no logged-in key, _api stays null and the ApiKeyId filters match only rows
+			// With no logged-in key, _apiKeyId stays null and the ApiKeyId filters match only rows
 			// whose key is null.
 			var key = GetLoggedUserKeyAsync().Result;
-			_api = key?.Id;
+			_apiKeyId = key?.Id;
 		}
 
 		#region crud operations
@@ -36,7 +36,7 @@ namespace TaldeLio.Core.Services
 		public async Task<List<Barcode>> GetBarcodesAsync()
 		{
 			return await _db.Barcodes
-				.Where(b => b.ApiKeyId.Equals(_api))
+				.Where(b => b.ApiKeyId.Equals(_apiKeyId))
 				.OrderByDescending(x => x.Added)
 				.AsNoTracking()
 				.ToListAsync();
@@ -45,7 +45,7 @@ namespace TaldeLio.Core.Services
 		public async Task<List<Barcode>> GetBarcodesAsync(string listId)
 		{
 			return await _db.Barcodes.Where(i => i.ListId.Equals(listId))
-				.Where(b => b.ApiKeyId.Equals(_api))
+				.Where(b => b.ApiKeyId.Equals(_apiKeyId))
 				.OrderByDescending(x => x.Added)
 				.AsNoTracking()
 				.ToListAsync();
@@ -55,7 +55,7 @@ namespace TaldeLio.Core.Services
 		{
 			return await _db.Barcodes
 				.Where(i => i.Code.Equals(code))
-				.Where(b => b.ApiKeyId.Equals(_api))
+				.Where(b => b.ApiKeyId.Equals(_apiKeyId))
 				.Where(i => i.ListId.Equals(listId))
 				.FirstOrDefaultAsync();
 		}
@@ -68,7 +68,7 @@ namespace TaldeLio.Core.Services
 		{
 			return await _db.BarcodeList
 				.Where(i => i.Code.Equals(code) || i.SecondaryCode.Equals(code))
-				.Where(b => b.ApiKeyId.Equals(_api))
+				.Where(b => b.ApiKeyId.Equals(_apiKeyId))
 				.Select(x => new BarcodeList
 				{
 					Name = x.Name,
@@ -156,7 +156,7 @@ namespace TaldeLio.Core.Services
 		
 		public async Task<int> DeleteDatabaseAsync()
 		{
-			var barcodes = await _db.Barcodes.Where(b => b.ApiKeyId.Equals(_api)).ToListAsync();
+			var barcodes = await _db.Barcodes.Where(b => b.ApiKeyId.Equals(_apiKeyId)).ToListAsync();
 			_db.Barcodes.RemoveRange(barcodes);
 			return await _db.SaveChangesAsync();
 		}
@@ -173,7 +173,7 @@ namespace TaldeLio.Core.Services
 		public async Task<DateTime> LatestBarcodeTemplateAsync()
 		{
 			var item = await _db.BarcodeList
-				.Where(b => b.ApiKeyId.Equals(_api))
+				.Where(b => b.ApiKeyId.Equals(_apiKeyId))
 				.OrderByDescending(b => b.Added)
 				.FirstOrDefaultAsync();
 			if (item == null)
@@ -215,7 +215,7 @@ namespace TaldeLio.Core.Services
 			public async Task<DateTime> LatestPartnerTemplateAsync()
 			{
 				var item = await _db.Partners
-					.Where(b => b.ApiKeyId.Equals(_api))
+					.Where(b => b.ApiKeyId.Equals(_apiKeyId))
 					.OrderByDescending(b => b.Added)
 					.FirstOrDefaultAsync();
 				if (item == null)
@@ -272,7 +272,7 @@ namespace TaldeLio.Core.Services
 			public async Task<List<Partner>> GetPartnersAsync()
 			{
 				return await _db.Partners
-					.Where(b => b.ApiKeyId.Equals(_api))
+					.Where(b => b.ApiKeyId.Equals(_apiKeyId))
 					.OrderBy(b => b.Name)
 					.ToListAsync();
 			}
@@ -362,7 +362,7 @@ namespace TaldeLio.Core.Services
 
 			var barcode = new Barcode()
 			{
-				ApiKeyId = _api,
+				ApiKeyId = _apiKeyId,
 				CodeId = code + listId,
 				Code = code,
 				ListId = listId,

@@ -42,16 +42,16 @@ namespace TaldeLio.Core.Services
             List<KeyValuePair<string, string>> keyPairList = new List<KeyValuePair<string, string>>
                 {
                      new KeyValuePair<string,string>("key",_key.ToString() ),
-                     new KeyValuePair<string,string>("barcodes",json.ToString() )
+                     new KeyValuePair<string,string>("barcodes",json )
                 };
             FormUrlEncodedContent content = new FormUrlEncodedContent(keyPairList);
 
             try
             {
-                HttpResponseMessage request = await _client.PostAsync(_baseUrl + "AddBarcodes", content);
-                return request.IsSuccessStatusCode;
+                HttpResponseMessage response = await _client.PostAsync(_baseUrl + "AddBarcodes", content);
+                return response.IsSuccessStatusCode;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
@@ -108,20 +108,20 @@ namespace TaldeLio.Core.Services
             };
            
             responseString = await Get("GetBarcodesWithOffset/" + _key + "/" + size + "/" + offset++);
-            List<BarcodeList> barcode = JsonConvert.DeserializeObject<List<BarcodeList>>(responseString, jsonSettings);
-            barcode.ForEach(p => { p.Added = DateTime.Now; p.ApiKeyId = _key; });
-            await _dbService.UpdateBarcodeTemplateAsync(barcode);
-            currentCount += barcode.Count;
-            while(currentCount < templatesCount && barcode.Count > 0)
+            List<BarcodeList> barcodes = JsonConvert.DeserializeObject<List<BarcodeList>>(responseString, jsonSettings);
+            barcodes.ForEach(p => { p.Added = DateTime.Now; p.ApiKeyId = _key; });
+            await _dbService.UpdateBarcodeTemplateAsync(barcodes);
+            currentCount += barcodes.Count;
+            while(currentCount < templatesCount && barcodes.Count > 0)
             {
                 responseString = await Get("GetBarcodesWithOffset/" + _key + "/" + size + "/" + offset++);
-                barcode = JsonConvert.DeserializeObject<List<BarcodeList>>(responseString, jsonSettings);
-                barcode.ForEach(p => { p.Added = DateTime.Now; p.ApiKeyId = _key; });
-                if (! await _dbService.AppendBarcodeTemplateAsync(barcode))
+                barcodes = JsonConvert.DeserializeObject<List<BarcodeList>>(responseString, jsonSettings);
+                barcodes.ForEach(p => { p.Added = DateTime.Now; p.ApiKeyId = _key; });
+                if (! await _dbService.AppendBarcodeTemplateAsync(barcodes))
                 {
                     return false;
                 }
-                currentCount += barcode.Count;
+                currentCount += barcodes.Count;
             }
             return true;                     
         }
@@ -147,20 +147,20 @@ namespace TaldeLio.Core.Services
                 MissingMemberHandling = MissingMemberHandling.Ignore
             };
             responseString = await Get("GetPartnersWithOffset/" + _key + "/" + size + "/" + offset++);
-            List<Partner> partner = JsonConvert.DeserializeObject<List<Partner>>(responseString, jsonSettings);
-            partner.ForEach(p => { p.Added = DateTime.Now; p.ApiKeyId=_key; p.Id = 0; });
-            await _dbService.UpdatePartnerTemplateAsync(partner);
-            currentCount += partner.Count;
-            while (currentCount < templatesCount && partner.Count > 0)
+            List<Partner> partners = JsonConvert.DeserializeObject<List<Partner>>(responseString, jsonSettings);
+            partners.ForEach(p => { p.Added = DateTime.Now; p.ApiKeyId=_key; p.Id = 0; });
+            await _dbService.UpdatePartnerTemplateAsync(partners);
+            currentCount += partners.Count;
+            while (currentCount < templatesCount && partners.Count > 0)
             {
                 responseString = await Get("GetPartnersWithOffset/" + _key + "/" + size + "/" + offset++);
-                partner = JsonConvert.DeserializeObject<List<Partner>>(responseString, jsonSettings);
-                partner.ForEach(p => { p.Added = DateTime.Now; p.ApiKeyId=_key; p.Id=0;});
-                if (!await _dbService.AppendPartnerTemplateAsync(partner))
+                partners = JsonConvert.DeserializeObject<List<Partner>>(responseString, jsonSettings);
+                partners.ForEach(p => { p.Added = DateTime.Now; p.ApiKeyId=_key; p.Id=0;});
+                if (!await _dbService.AppendPartnerTemplateAsync(partners))
                 {
                     return false;
                 }
-                currentCount += partner.Count;
+                currentCount += partners.Count;
             }
             return true;
 
@@ -179,8 +179,7 @@ namespace TaldeLio.Core.Services
 
         public async Task<string> GetNewApkUrlAsync()
         {
-            string result = await GetVersion("GetLatestApk");
-            return result;
+            return await GetVersion("GetLatestApk");
         }
 
         private async Task<string> GetVersion(string uri)
