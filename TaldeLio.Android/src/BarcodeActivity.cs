@@ -279,13 +279,11 @@ namespace TaldeLio.Android
 
             try
             {
-                var input = _barcode;
-
-                if (!string.IsNullOrWhiteSpace(input.Text))
+                if (!string.IsNullOrWhiteSpace(_barcode.Text))
                 {
                     // Item1 and Item2 must both be true to confirm the scan. Any other result
                     // shows the partner error toast.
-                    var result = await _dbService.AddCodeAsync(input.Text, _listId);
+                    var result = await _dbService.AddCodeAsync(_barcode.Text, _listId);
 
                     var quantity = result.Item1;
                     var isNew = result.Item2;
@@ -294,7 +292,7 @@ namespace TaldeLio.Android
                     {
                         if (quantity && isNew)
                         {
-                            Toast.MakeText(this, input.Text, ToastLength.Short).Show();
+                            Toast.MakeText(this, _barcode.Text, ToastLength.Short).Show();
                         }
                         else
                         {

@@ -155,11 +155,9 @@ namespace TaldeLio.Android
         {
             try
             {
-                var input = _partnerCode;
-
-                if (!string.IsNullOrWhiteSpace(input.Text))
+                if (!string.IsNullOrWhiteSpace(_partnerCode.Text))
                 {
-                    var partnerCheck = await CheckPartnerAsync(input.Text);
+                    var partnerCheck = await CheckPartnerAsync(_partnerCode.Text);
 
                     if (partnerCheck)
                     {
@@ -206,20 +204,20 @@ namespace TaldeLio.Android
         /// <summary>
         /// metóda overujúca validitu partnera, kde sa uchováva v pamäti posledné id, pre prípadné vytvorenie totožnéh záznamu
         /// </summary>
-        private async Task<bool> CheckPartnerAsync(String result)
+        private async Task<bool> CheckPartnerAsync(String code)
         {
-            var listId = await _dbService.GetPartnerIdAsync(result);
+            var partnerId = await _dbService.GetPartnerIdAsync(code);
 
             // A partner code that is not in the local catalogue is rejected and leaves _name and
             // _listId unchanged.
-            if (listId == null) return false;
+            if (partnerId == null) return false;
 
-            _name = await _dbService.GetPartnerNameAsync(result);
+            _name = await _dbService.GetPartnerNameAsync(code);
 
             // The list id is a 4-digit sequence followed by the partner id. With 3 stored lists
             // and partner id "P7", it becomes "0004P7". The sequence is padded, not capped, so a
             // count of 10000 or more gives 5 or more digits.
-            _listId = (++_highestId).ToString("D4") + listId;
+            _listId = (++_highestId).ToString("D4") + partnerId;
 
             return true;
         }

@@ -88,7 +88,7 @@ namespace TaldeLio.Android
                     // A RestService with a null key is only used to request the key; the key it
                     // returns is read afterwards through ReturnApiKey.
                     _restService = new RestService(null, _dbService);
-                    var result = await _restService.GetKeyAsync(_email.Text, _password.Text);
+                    await _restService.GetKeyAsync(_email.Text, _password.Text);
                     var apiKey = _restService.ReturnApiKey();
 
                     // An empty Guid means no key was obtained, which counts as a failed login no

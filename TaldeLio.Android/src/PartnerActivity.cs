@@ -89,10 +89,9 @@ namespace TaldeLio.Android
         {
             try
             {
-                EditText input = _barcode;
-                if (!string.IsNullOrWhiteSpace(input.Text))
+                if (!string.IsNullOrWhiteSpace(_barcode.Text))
                 {
-                    bool result = await CheckPartnerAsync(input.Text);
+                    bool result = await CheckPartnerAsync(_barcode.Text);
                     
                     if (result)
                     {
@@ -147,16 +146,16 @@ namespace TaldeLio.Android
         /// Returns false when the code matches no partner. On a match it sets the name, and _listId
         /// to the intent's list id with the partner id appended, as side effects.
         /// </summary>
-        private async Task<bool> CheckPartnerAsync(string result)
+        private async Task<bool> CheckPartnerAsync(string code)
         {
-            string listId = await _dbService.GetPartnerIdAsync(result);
-            if (listId == null)
+            string partnerId = await _dbService.GetPartnerIdAsync(code);
+            if (partnerId == null)
             {
                 return false;
             }
 
-            _name = await _dbService.GetPartnerNameAsync(result);
-            _listId = Intent.GetStringExtra("listId") + listId;
+            _name = await _dbService.GetPartnerNameAsync(code);
+            _listId = Intent.GetStringExtra("listId") + partnerId;
             return true;
         }
     }

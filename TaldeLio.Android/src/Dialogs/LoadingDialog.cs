@@ -14,10 +14,10 @@ namespace TaldeLio.Android.Dialogs
         private readonly string _title;
         private readonly string _description;
 
-        public LoadingDialog (string title, string descripiton)
+        public LoadingDialog (string title, string description)
         {
             _title = title;
-            _description = descripiton;
+            _description = description;
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
